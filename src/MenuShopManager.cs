@@ -924,3 +924,5 @@ public class MenuShopManager : MonoBehaviour
     #endregion
 
 }
+
+public enum PurchaseState { None, Completed, Failed }

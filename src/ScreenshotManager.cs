@@ -39,7 +39,7 @@ public class ScreenshotManager : MonoBehaviour {
         int pId = PlayerPrefs.GetInt("pId", 1);
          filename = "S" + pId + ".png";
         Directory.CreateDirectory(path);
-        Application.CaptureScreenshot(path+"\\"+filename);
+        Application.CaptureScreenshot(Path.Combine(path, filename));
         Debug.Log( "Screenshot captured by name " + filename ); 
         pId++;
         PlayerPrefs.SetInt("pId",pId );

@@ -1,0 +1,51 @@
+using System;
+using System.Xml.Serialization;
+
+public enum UpgradeType { Damage, ClipSize, Range }
+
+/// <summary>
+/// One weapon of the shop: its price, whether it is owned, and for each stat the value, its
+/// maximum, its step and the price of the next upgrade.
+/// </summary>
+public class WeaponAttribute {
+
+	[XmlAttribute] public string Name;
+	[XmlAttribute] public int Price, WeaponArrayIndex;
+	[XmlAttribute] public bool IsOwned;
+	[XmlAttribute] public float Damage, DamageMax, DamageStep;
+	[XmlAttribute] public int DamageUpgradePrice;
+	[XmlAttribute] public float ClipSize, ClipSizeMax, ClipSizeStep;
+	[XmlAttribute] public int ClipSizeUpgradePrice;
+	[XmlAttribute] public float Range, RangeMax, RangeStep;
+	[XmlAttribute] public int RangeUpgradePrice;
+
+	public bool IsDamageUpgradeable { get { return Damage < DamageMax; } }
+	public bool IsClipSizeUpgradeable { get { return ClipSize < ClipSizeMax; } }
+	public bool IsRangeUpgradeable { get { return Range < RangeMax; } }
+
+	/// <summary>
+	/// Adds the stat's step, never past its maximum, and doubles that stat's upgrade price; returns
+	/// how much the price rose.
+	/// </summary>
+	public float Upgrade (UpgradeType upgradeType) {
+		int priceRise;
+		switch (upgradeType) {
+			case UpgradeType.Damage:
+				Damage = Math.Min (Damage + DamageStep, DamageMax);
+				priceRise = DamageUpgradePrice;
+				DamageUpgradePrice *= 2;
+				break;
+			case UpgradeType.ClipSize:
+				ClipSize = Math.Min (ClipSize + ClipSizeStep, ClipSizeMax);
+				priceRise = ClipSizeUpgradePrice;
+				ClipSizeUpgradePrice *= 2;
+				break;
+			default:
+				Range = Math.Min (Range + RangeStep, RangeMax);
+				priceRise = RangeUpgradePrice;
+				RangeUpgradePrice *= 2;
+				break;
+		}
+		return priceRise;
+	}
+}
