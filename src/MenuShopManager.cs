@@ -671,7 +671,6 @@ public class MenuShopManager : MonoBehaviour
         coins += amount;
         PlayerPrefs.SetInt("Coins", coins);
         AudioSource.PlayClipAtPoint(buySound, Vector3.zero, 1.0f);
-        purchaseState = PurchaseState.None;
     }
 
     public void UpdateCoins()
@@ -874,7 +873,7 @@ public class MenuShopManager : MonoBehaviour
             for (int i=0; i<purchases.Count;i++) {  //Loop through all items
                 GooglePurchase gp = purchases[i]; 
                 GoogleIAB.consumeProduct(gp.productId); //Consume, re-open for purchase.
-                PurchaseIt(gp.productId);
+                Purchased(gp.productId);
             }
         
             if(skus.Count == 0) { //IF THERE ARE NO PRODUCTS.
