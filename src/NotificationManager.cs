@@ -108,9 +108,8 @@ public class NotificationManager : MonoBehaviour {
 						} break;
 				}
 				if(coinToGive != -1) isRewardAvailable = true;
-				// Unknown ids leave coinToGive at -1, and this line still adds it, so one coin is
-				// taken; LastNotification is advanced either way.
-				PlayerPrefs.SetInt("Coins", coinToGive + PlayerPrefs.GetInt("Coins"));
+				// Unknown ids pay nothing; LastNotification is advanced either way.
+				if(coinToGive != -1) PlayerPrefs.SetInt("Coins", coinToGive + PlayerPrefs.GetInt("Coins"));
 				PlayerPrefs.SetInt("LastNotification", lastNotification);
 				if(LevelManager.me != null ) LevelManager.me.UpdateCoins();
 				if(MenuManager.me != null) MenuManager.me.menuShopManager.UpdateCoins();
