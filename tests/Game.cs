@@ -14,9 +14,11 @@ using Xunit;
 static class Game {
 	static StringWriter output;
 
-	/// <summary>A first run: an empty working folder, then the start's scene.</summary>
+	/// <summary>A first run: an empty working folder beside the tests, then the start's scene.</summary>
 	public static void FirstRun (Action beforeStart = null) {
-		Directory.SetCurrentDirectory (Directory.CreateTempSubdirectory ("game").FullName);
+		string folder = Path.Combine (AppContext.BaseDirectory, "run");
+		if (Directory.Exists (folder)) Directory.Delete (folder, true);
+		Directory.SetCurrentDirectory (Directory.CreateDirectory (folder).FullName);
 		NextRun (beforeStart);
 	}
 
