@@ -38,7 +38,8 @@ public static class GoogleIAB {
 	public static void queryInventory (string[] skus) {
 		GoogleIABManager.queryInventorySucceededEvent?.Invoke (
 			owned.Where (skus.Contains).Select (sku => new GooglePurchase { productId = sku }).ToList (),
-			skus.Where (sku => Listed (sku) != null).Select (sku => new GoogleSkuInfo { productId = sku, description = Listed (sku)[0], price = Listed (sku)[1] }).ToList ());
+			skus.Select (sku => (sku, entry: Listed (sku))).Where (listed => listed.entry != null)
+				.Select (listed => new GoogleSkuInfo { productId = listed.sku, description = listed.entry[0], price = listed.entry[1] }).ToList ());
 	}
 
 	public static void purchaseProduct (string sku) {
