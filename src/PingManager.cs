@@ -100,6 +100,7 @@ public class PingManager : MonoBehaviour {
 	public int FindCandidateMaster() {
 		float lowestPing = float.MaxValue;
 		int candidateID = -1;
+		candidateAveragePing = lowestPing;
 		foreach(KeyValuePair<int, float> pair in playerPings) {
 			// Returns -1 when no player other than the master has a ping below float.MaxValue.
 			if(pair.Key != LevelManager.me.master && pair.Value < lowestPing) {
