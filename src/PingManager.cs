@@ -17,7 +17,7 @@ public class PingManager : MonoBehaviour {
 	private float nextSample = 0;
 	List<int> myPings = new List<int> (); 
 	int fpsCounter = 60;
-	private float pingSendFrequency = 0;
+	private float nextPingSend = 0;
 	void Awake () {
 		me = this;
 		averagePing = PhotonNetwork.GetPing();
@@ -52,8 +52,8 @@ public class PingManager : MonoBehaviour {
 				averagePing = (int)(total/myPings.Count);
 				LevelManager.me.connectionManager.SetStatus (averagePing);  
 			}
-			if(Time.time > pingSendFrequency) {
-				pingSendFrequency = Time.time + 10;
+			if(Time.time > nextPingSend) {
+				nextPingSend = Time.time + 10;
 				RecordPingData ();
 				string pings = string.Empty;
 				foreach(KeyValuePair<int, float> pair in playerPings) {
