@@ -475,22 +475,22 @@ public class MenuShopManager : MonoBehaviour
         GUI.skin.label.fontSize = xLargeFontSize;
 		if (isOk)
 		{
-            int q = 0;
+            int row = 0;
             for(int i = 0; i < creditIdentifiers.Length; i++)
             {
                 String identifier = creditIdentifiers[i];
 			    if(productList.ContainsKey(identifier))
                 {
                     String[] product = productList[identifier];
-                    GUI.Box(new Rect( gridWidth * 3.0f, q * gridHeight * 3.5f + gridHeight * 5.0f, gridWidth * 34.0f, gridHeight * 3.0f), 
+                    GUI.Box(new Rect( gridWidth * 3.0f, row * gridHeight * 3.5f + gridHeight * 5.0f, gridWidth * 34.0f, gridHeight * 3.0f), 
                                 string.Empty, skin.customStyles[1]);
                     GUI.skin.label.alignment = TextAnchor.MiddleLeft;
-                    GUI.Label(new Rect(gridWidth * 3.0f, q * gridHeight * 3.5f + gridHeight * 5.0f, gridWidth * 36.0f, gridHeight * 3.0f),
+                    GUI.Label(new Rect(gridWidth * 3.0f, row * gridHeight * 3.5f + gridHeight * 5.0f, gridWidth * 36.0f, gridHeight * 3.0f),
                         product[1]);
-                    if(GUI.Button(new Rect(gridWidth * 27.0f, q * gridHeight * 3.5f + gridHeight * 5.5f, gridWidth * 10.0f, gridHeight * 2.0f),
+                    if(GUI.Button(new Rect(gridWidth * 27.0f, row * gridHeight * 3.5f + gridHeight * 5.5f, gridWidth * 10.0f, gridHeight * 2.0f),
                         product[2]))
                         Purchase(product[0]);
-                    q++;
+                    row++;
                 }
             }
 		}
