@@ -559,7 +559,7 @@ public class MenuShopManager : MonoBehaviour
         }
 
         coins -= (int)price;
-        float priceChange = shopWeapons[shopIndex].Upgrade(upgradeType);
+        shopWeapons[shopIndex].Upgrade(upgradeType);
 
         AudioSource.PlayClipAtPoint(buySound, Camera.main.transform.position, 1.0f);
 
