@@ -131,14 +131,14 @@ public class NotificationManager : MonoBehaviour {
 		// A PlayerPrefs key under the id means that reminder is already scheduled, so repeated
 		// pauses or quit after pause do not stack duplicates.
 		if(!PlayerPrefs.HasKey(id)) {
-			int tID = PlayerPrefs.GetInt("NotificationID");
-			int cnID = EtceteraAndroid.scheduleNotification(delay, "Tap to get ©" + rewardAmount + " against zombies!", RandomNotificationTitle(), "Call of Battlefield!", tID + ":" + id, -1);
+			int notificationCounter = PlayerPrefs.GetInt("NotificationID");
+			int scheduledID = EtceteraAndroid.scheduleNotification(delay, "Tap to get ©" + rewardAmount + " against zombies!", RandomNotificationTitle(), "Call of Battlefield!", notificationCounter + ":" + id, -1);
 			// The platform's notification id is kept under the reminder id so UnsetNotification
 			// can cancel it later.
-			PlayerPrefs.SetInt(id, cnID);
+			PlayerPrefs.SetInt(id, scheduledID);
 			// Each scheduled reminder gets a fresh, increasing counter, which
 			// HandleNotificationEvent compares against LastNotification.
-			PlayerPrefs.SetInt("NotificationID", tID + 1);
+			PlayerPrefs.SetInt("NotificationID", notificationCounter + 1);
 		}
 	}
 	private static void UnregisterNotification() {
