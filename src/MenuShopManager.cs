@@ -79,7 +79,7 @@ public class MenuShopManager : MonoBehaviour
     private String[] itemNames;
     private String[] itemDescriptions;
 
-    private bool isOk, purchasing;
+    private bool isProductListLoaded, purchasing;
 	private Dictionary<String, String[]> productList;
     private Dictionary<String, bool> oneTimeBuys;
 
@@ -364,7 +364,7 @@ public class MenuShopManager : MonoBehaviour
                             BuyWeapon(shopWeaponIndex, buySlot == 0 ? true : false);
                     }
                 }
-                else if (isOk)
+                else if (isProductListLoaded)
                 {
                     GUI.skin.label.alignment = TextAnchor.UpperCenter;
                     GUI.skin.label.fontSize = xLargeFontSize;
@@ -473,7 +473,7 @@ public class MenuShopManager : MonoBehaviour
             buyScroll, new Rect(gridWidth * 2.0f, gridHeight * 5.0f, gridWidth * 36.0f, gridHeight * creditIdentifiers.Length * 3.5f),
             GUIStyle.none, GUIStyle.none);
         GUI.skin.label.fontSize = xLargeFontSize;
-		if (isOk)
+		if (isProductListLoaded)
 		{
             int row = 0;
             for(int i = 0; i < creditIdentifiers.Length; i++)
@@ -662,7 +662,7 @@ public class MenuShopManager : MonoBehaviour
     {
         for (int i = 0; i < miscBuyables.Length; i++)
             miscBuyables[i].SetActive(false);
-        if (isOk)
+        if (isProductListLoaded)
             miscBuyables[index].SetActive(true);
     }
 
@@ -797,7 +797,7 @@ public class MenuShopManager : MonoBehaviour
 
     private void ProductInfoReceived(String productId, String productName, String price) {
         productList.Add(productId, new String[]{ productId, productName, price });
-        isOk = true;
+        isProductListLoaded = true;
 	}
 
 	private void ProductInfoError(String error) {
