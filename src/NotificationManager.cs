@@ -83,9 +83,9 @@ public class NotificationManager : MonoBehaviour {
 	void HandleNotificationEvent(string eventData) {
 		if(eventData != null) {
 			string[] dataParts = eventData.Split(':');
-			int lastNotification = int.Parse(dataParts[0]);
+			int notificationCounter = int.Parse(dataParts[0]);
 			string notificationID = dataParts[1];
-			if(lastNotification > PlayerPrefs.GetInt("LastNotification")) {
+			if(notificationCounter > PlayerPrefs.GetInt("LastNotification")) {
 				coinToGive = -1;
 				switch(notificationID) {
 					case "NotificationOneDay": {
@@ -110,7 +110,7 @@ public class NotificationManager : MonoBehaviour {
 				if(coinToGive != -1) isRewardAvailable = true;
 				// Unknown ids pay nothing; LastNotification is advanced either way.
 				if(coinToGive != -1) PlayerPrefs.SetInt("Coins", coinToGive + PlayerPrefs.GetInt("Coins"));
-				PlayerPrefs.SetInt("LastNotification", lastNotification);
+				PlayerPrefs.SetInt("LastNotification", notificationCounter);
 				if(LevelManager.me != null ) LevelManager.me.UpdateCoins();
 				if(MenuManager.me != null) MenuManager.me.menuShopManager.UpdateCoins();
 			}
