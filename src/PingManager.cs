@@ -92,9 +92,7 @@ public class PingManager : MonoBehaviour {
 			averagePing = float.MaxValue;
 			playerPings[PhotonNetwork.player.ID] = averagePing;
 		}
-		int candidateMaster = FindCandidateMaster();
-
-		NetworkManager.CallRPCAll("SetCandidateMaster", candidateMaster);
+		NetworkManager.CallRPCAll("SetCandidateMaster", FindCandidateMaster());
 	}
 	
 	public int FindCandidateMaster() {
