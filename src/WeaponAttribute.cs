@@ -24,28 +24,22 @@ public class WeaponAttribute {
 	public bool IsRangeUpgradeable { get { return Range < RangeMax; } }
 
 	/// <summary>
-	/// Adds the stat's step, never past its maximum, and doubles that stat's upgrade price; returns
-	/// how much the price rose.
+	/// Adds the stat's step, never past its maximum, and doubles that stat's upgrade price.
 	/// </summary>
-	public float Upgrade (UpgradeType upgradeType) {
-		int priceRise;
+	public void Upgrade (UpgradeType upgradeType) {
 		switch (upgradeType) {
 			case UpgradeType.Damage:
 				Damage = Math.Min (Damage + DamageStep, DamageMax);
-				priceRise = DamageUpgradePrice;
 				DamageUpgradePrice *= 2;
 				break;
 			case UpgradeType.ClipSize:
 				ClipSize = Math.Min (ClipSize + ClipSizeStep, ClipSizeMax);
-				priceRise = ClipSizeUpgradePrice;
 				ClipSizeUpgradePrice *= 2;
 				break;
 			default:
 				Range = Math.Min (Range + RangeStep, RangeMax);
-				priceRise = RangeUpgradePrice;
 				RangeUpgradePrice *= 2;
 				break;
 		}
-		return priceRise;
 	}
 }
